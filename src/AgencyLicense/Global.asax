@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="AgencyLicense.MvcApplication" Language="C#" %>
