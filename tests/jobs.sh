@@ -7,7 +7,11 @@ db=$SITE/App_Data/AgencyLicense.db url=http://127.0.0.1:$PORT
 mkdir "$SITE/App_Data" && sqlite3 "$db" < src/AgencyLicense/App_Data/schema.sql
 sqlite3 "$db" "INSERT INTO beldelixAgencyLicenseDetails_T (SN,BrCode,AgencyName,CitizenshipNo,LicenseNo,IssuedDate,MobileNo,District,DOB,BCCode,AMCode,Gender)
   VALUES (1,'KTM','Himal Agency','C-101','L-9','2020-05-01','9800000001','Kaski','1990-01-02','BC1','AM1','M'),
-         (2,'PKR','Tara Agency','C-202','L-10','2021-06-01','9800000002','Lalitpur','1985-07-08','BC2','AM2','F');"
+         (2,'PKR','Tara Agency','C-202','L-10','2021-06-01','9800000002','Lalitpur','1985-07-08','BC2','AM2','F');
+  INSERT INTO beldelixInsuranceGroups VALUES (0,'General'),(41,'Endowment'),(42,'Money Back'),(43,'Term');
+  INSERT INTO beldelixProposalMaster (ProposalNo,BrCode,Name,SCName,GroupID,PolicyNo)
+  VALUES (5001,'KTM','Sita Sharma','Gita Sharma',41,'P-77'),(5002,'PKR','Hari Thapa','Maya Thapa',42,'P-78');
+  INSERT INTO beldelixUnderwriting VALUES (5001,'KTM'),(5002,'PKR');"
 setsid bash start.sh > "$SITE/start.log" 2>&1 & site=$!
 trap 'kill -- -$site; rm -rf "$SITE"' EXIT
 until curl -sfo /dev/null "$url/"; do kill -0 $site 2>/dev/null || { cat "$SITE/start.log"; exit 1; }; sleep 1; done
@@ -63,6 +67,45 @@ test_J5_empty_required_field_saves_nothing() {
     local before=$(licence 2)
     post /Agent/EditAgency "SN=2&${edit/Sagar+Agency/}" && has 'The AgencyName field is required.' && has 'value="Jhapa"' &&
     page=$(licence 2) && has "$before"
+}
+
+proposals() { sqlite3 "$db" "SELECT ProposalNo,m.BrCode,Name,SCName,GroupID,u.BrCode FROM beldelixProposalMaster m JOIN beldelixUnderwriting u USING (ProposalNo)" | tr '\n' ' '; }
+
+test_J6_find_proposal() {
+    get /Agent/Underwriting && has 'name="ProposalNo"' && [[ $page != *Enter* ]] &&
+    get '/Agent/Underwriting?ProposalNo=5002&Btn=Find' && has 'Proposal 5002' && has 'Hari Thapa'
+}
+
+test_J6_unknown_proposal_no() {
+    get '/Agent/Underwriting?ProposalNo=9&Btn=Find' && has 'Enter Correct Proposal No.'
+}
+
+test_J7_view_proposal() {
+    get '/Agent/ProposalView?ProposalNo=5002' && has '<td>PKR</td>' && has 'Hari Thapa' && has 'Maya Thapa' && has '<td>42</td>' &&
+    has 'P-78' && has 'href="/Agent/EditProposalMaster?ProposalNo=5002"'
+}
+
+test_J8_group_list_has_0_41_42_and_own_selected() {
+    get '/Agent/EditProposalMaster?ProposalNo=5002' && has 'value="Hari Thapa"' && has '<option value="0">General' &&
+    has '<option value="41">' && has '<option selected="selected" value="42">' && [[ $page != *'"43"'* ]]
+}
+
+test_J8_edit_proposal() {
+    post '/Agent/EditProposalMaster?ProposalNo=5001' 'ProposalNo=5001&BrCode=BRT&Name=Sita+K&SCName=Gita+K&GroupID=0' &&
+    has 'Proposal 5001' && has 'Sita K' && page=$(proposals) && has '5001|BRT|Sita K|Gita K|0|BRT 5002|PKR|Hari Thapa|Maya Thapa|42|PKR'
+}
+
+test_J8_cancel_changes_nothing() {
+    local before=$(proposals)
+    post '/Agent/EditProposalMaster?ProposalNo=5002' 'ProposalNo=5002&BrCode=X&Name=X&SCName=X&GroupID=0&cnBtn=Cancel' &&
+    has 'Proposal 5002' && page=$(proposals) && has "$before"
+}
+
+test_J8_empty_brcode_saves_nothing() {
+    local before=$(proposals)
+    post '/Agent/EditProposalMaster?ProposalNo=5002' 'ProposalNo=5002&BrCode=&Name=Hari+T&SCName=X&GroupID=41' &&
+    has 'The BrCode field is required.' && has 'value="Hari T"' && has '<option selected="selected" value="41">' &&
+    page=$(proposals) && has "$before"
 }
 
 pass=0 fail=0
