@@ -10,6 +10,6 @@ dotnet build "$src" -nologo -v q
 run=$(mktemp -d)
 sed "s|SITE|$SITE|; s|FCGI_PORT|$FCGI_PORT|; s|PORT|$PORT|" nginx.conf > "$run/nginx.conf"
 fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$FCGI_PORT &
-trap 'kill $! 2>/dev/null' EXIT
+trap 'kill $!; rm -rf "$run"' EXIT
 echo "AgencyLicense: http://127.0.0.1:$PORT/"
 nginx -c "$run/nginx.conf" -p "$run"
