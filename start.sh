@@ -3,7 +3,7 @@
 # $FCGI_PORT (default 9000) behind nginx. SITE serves a copy of the site folder instead (the tests use one).
 set -e
 cd "$(dirname "$0")"
-src=$PWD/src/AgencyLicense SITE=${SITE:-$PWD/src/AgencyLicense} PORT=${PORT:-8080} FCGI_PORT=${FCGI_PORT:-9000}
+src=$PWD/src/AgencyLicense SITE=${SITE:-$src} PORT=${PORT:-8080} FCGI_PORT=${FCGI_PORT:-9000}
 dotnet build "$src" -nologo -v q
 [ "$SITE" = "$src" ] || cp -rn "$src/." "$SITE"
 [ -f "$SITE/App_Data/AgencyLicense.db" ] || sqlite3 "$SITE/App_Data/AgencyLicense.db" < "$src/App_Data/schema.sql"
