@@ -17,7 +17,9 @@ trap 'kill -- -$site; rm -rf "$SITE"' EXIT
 until curl -sfo /dev/null "$url/"; do kill -0 $site 2>/dev/null || { cat "$SITE/start.log"; exit 1; }; sleep 1; done
 
 get() { page=$(curl -sL "$url$1"); }
-post() { page=$(curl -sL -d "$2" "$url$1"); }
+# post sends the form's anti-forgery token and cookie, as a browser does; a bare post sends neither
+post() { local tok=$(curl -s -c "$SITE/cookies" "$url$1" | grep -o '__RequestVerificationToken" type="hidden" value="[^"]*' | cut -d'"' -f5)
+         page=$(curl -sL -b "$SITE/cookies" -d "$2&__RequestVerificationToken=$tok" "$url$1"); }
 has() { [[ "$page" == *"$1"* ]] || { echo "  no '$1' in: $page" | head -c 2000; echo; return 1; }; }
 
 test_J1_site_pages() {
@@ -54,6 +56,7 @@ test_J4_view_licence() {
 
 test_J5_edit_licence() {
     get '/Agent/EditAgency?SN=1' && has 'value="Himal Agency"' && has 'value="1990-01-02"' &&
+    page=$(curl -s -d "SN=1&$edit" "$url/Agent/EditAgency?SN=1") && has '<title>Error' && page=$(licence 1) && has 'Himal Agency' &&
     post /Agent/EditAgency "SN=1&$edit" && has 'Agency licence 1' && has 'Sagar Agency' &&
     page=$(licence 1) && has 'BRT|Sagar Agency|C-303|F|Ram|Hari|9811111111|Jhapa|1991-03-04|BC9|AM9|moved'
 }
@@ -91,6 +94,8 @@ test_J8_group_list_has_0_41_42_and_own_selected() {
 }
 
 test_J8_edit_proposal() {
+    page=$(curl -s -d 'ProposalNo=5001&BrCode=BRT&Name=X&GroupID=0' "$url/Agent/EditProposalMaster?ProposalNo=5001") && has '<title>Error' &&
+    page=$(proposals) && has '5001|KTM|Sita Sharma' &&
     post '/Agent/EditProposalMaster?ProposalNo=5001' 'ProposalNo=5001&BrCode=BRT&Name=Sita+K&SCName=Gita+K&GroupID=0' &&
     has 'Proposal 5001' && has 'Sita K' && page=$(proposals) && has '5001|BRT|Sita K|Gita K|0|BRT 5002|PKR|Hari Thapa|Maya Thapa|42|PKR'
 }

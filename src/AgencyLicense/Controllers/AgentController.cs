@@ -75,6 +75,7 @@ namespace AgencyLicense.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditAgency(beldelixAgencyLicenseDetails_T al, string cnBtn)
         {
             if (cnBtn != null)
@@ -190,6 +191,7 @@ namespace AgencyLicense.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditProposalMaster(beldelixProposalMaster pm, string cnBtn)
         {
             List<beldelixInsuranceGroups> GroupList = new List<beldelixInsuranceGroups>();
