@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the site (start.sh) on a database of its own, made from schema.sql and the rows below,
-# checks the jobs of JOBS.md over HTTP, stops the site and prints "N passed, N failed".
+# checks the site's jobs over HTTP, stops the site and prints "N passed, N failed".
 cd "$(dirname "$0")/.."
 export SITE=$(mktemp -d) PORT=${TEST_PORT:-8181} FCGI_PORT=${TEST_FCGI_PORT:-9181}
 db=$SITE/App_Data/AgencyLicense.db url=http://127.0.0.1:$PORT
@@ -22,51 +22,51 @@ post() { local tok=$(curl -s -c "$SITE/cookies" "$url$1" | grep -o '__RequestVer
          page=$(curl -sL -b "$SITE/cookies" -d "$2&__RequestVerificationToken=$tok" "$url$1"); }
 has() { [[ "$page" == *"$1"* ]] || { echo "  no '$1' in: $page" | head -c 2000; echo; return 1; }; }
 
-test_J1_site_pages() {
+test_site_pages() {
     get / && has '<a href="/Agent/MainIndex">' &&
     get /Home/About && has '<title>About' && has 'Your application description page.' &&
     get /Home/Contact && has '<title>Contact' && has 'Your contact page.'
 }
 
-test_J9_error_page() {
+test_error_page() {
     get '/Agent/ProposalView?ProposalNo=abc' && has '<title>Error' && has 'An error occurred while processing your request.'
 }
 
 licence() { sqlite3 "$db" "SELECT BrCode,AgencyName,CitizenshipNo,Gender,FathersName,GrandFatherName,MobileNo,District,date(DOB),BCCode,AMCode,Remarks FROM beldelixAgencyLicenseDetails_T WHERE SN=$1"; }
 edit='BrCode=BRT&AgencyName=Sagar+Agency&CitizenshipNo=C-303&Gender=F&FathersName=Ram&GrandFatherName=Hari&MobileNo=9811111111&District=Jhapa&DOB=1991-03-04&BCCode=BC9&AMCode=AM9&Remarks=moved'
 
-test_J2_agent_main_menu() {
+test_agent_main_menu() {
     get /Agent/MainIndex && has 'href="/Agent">' && has 'href="/Agent/Underwriting">'
 }
 
-test_J3_find_licence() {
+test_find_licence() {
     get /Agent/Index && has 'name="SN"' && [[ $page != *Enter* ]] &&
     get '/Agent/Index?SN=2&Btn=Find' && has 'Agency licence 2' && has 'Tara Agency'
 }
 
-test_J3_unknown_or_empty_serial_no() {
+test_unknown_or_empty_serial_no() {
     get '/Agent/Index?SN=9&Btn=Find' && has 'Enter Correct Serial No.' &&
     get '/Agent/Index?SN=&Btn=Find' && has 'Enter Correct Serial No.'
 }
 
-test_J4_view_licence() {
+test_view_licence() {
     get '/Agent/AgencyView?SN=2' && has 'Tara Agency' && has 'C-202' && has 'L-10' && has '2021-06-01' && has '1985-07-08' &&
     has 'href="/Agent/EditAgency?SN=2"'
 }
 
-test_J5_edit_licence() {
+test_edit_licence() {
     get '/Agent/EditAgency?SN=1' && has 'value="Himal Agency"' && has 'value="1990-01-02"' &&
     page=$(curl -s -d "SN=1&$edit" "$url/Agent/EditAgency?SN=1") && has '<title>Error' && page=$(licence 1) && has 'Himal Agency' &&
     post /Agent/EditAgency "SN=1&$edit" && has 'Agency licence 1' && has 'Sagar Agency' &&
     page=$(licence 1) && has 'BRT|Sagar Agency|C-303|F|Ram|Hari|9811111111|Jhapa|1991-03-04|BC9|AM9|moved'
 }
 
-test_J5_cancel_changes_nothing() {
+test_licence_cancel_changes_nothing() {
     local before=$(licence 2)
     post /Agent/EditAgency "SN=2&$edit&cnBtn=Cancel" && has 'Tara Agency' && page=$(licence 2) && has "$before"
 }
 
-test_J5_empty_required_field_saves_nothing() {
+test_licence_empty_required_field_saves_nothing() {
     local before=$(licence 2)
     post /Agent/EditAgency "SN=2&${edit/Sagar+Agency/}" && has 'The AgencyName field is required.' && has 'value="Jhapa"' &&
     page=$(licence 2) && has "$before"
@@ -74,39 +74,39 @@ test_J5_empty_required_field_saves_nothing() {
 
 proposals() { sqlite3 "$db" "SELECT ProposalNo,m.BrCode,Name,SCName,GroupID,u.BrCode FROM beldelixProposalMaster m JOIN beldelixUnderwriting u USING (ProposalNo)" | tr '\n' ' '; }
 
-test_J6_find_proposal() {
+test_find_proposal() {
     get /Agent/Underwriting && has 'name="ProposalNo"' && [[ $page != *Enter* ]] &&
     get '/Agent/Underwriting?ProposalNo=5002&Btn=Find' && has 'Proposal 5002' && has 'Hari Thapa'
 }
 
-test_J6_unknown_proposal_no() {
+test_unknown_proposal_no() {
     get '/Agent/Underwriting?ProposalNo=9&Btn=Find' && has 'Enter Correct Proposal No.'
 }
 
-test_J7_view_proposal() {
+test_view_proposal() {
     get '/Agent/ProposalView?ProposalNo=5002' && has '<td>PKR</td>' && has 'Hari Thapa' && has 'Maya Thapa' && has '<td>42</td>' &&
     has 'P-78' && has 'href="/Agent/EditProposalMaster?ProposalNo=5002"'
 }
 
-test_J8_group_list_has_0_41_42_and_own_selected() {
+test_proposal_group_list_has_0_41_42_and_own_selected() {
     get '/Agent/EditProposalMaster?ProposalNo=5002' && has 'value="Hari Thapa"' && has '<option value="0">General' &&
     has '<option value="41">' && has '<option selected="selected" value="42">' && [[ $page != *'"43"'* ]]
 }
 
-test_J8_edit_proposal() {
+test_edit_proposal() {
     page=$(curl -s -d 'ProposalNo=5001&BrCode=BRT&Name=X&GroupID=0' "$url/Agent/EditProposalMaster?ProposalNo=5001") && has '<title>Error' &&
     page=$(proposals) && has '5001|KTM|Sita Sharma' &&
     post '/Agent/EditProposalMaster?ProposalNo=5001' 'ProposalNo=5001&BrCode=BRT&Name=Sita+K&SCName=Gita+K&GroupID=0' &&
     has 'Proposal 5001' && has 'Sita K' && page=$(proposals) && has '5001|BRT|Sita K|Gita K|0|BRT 5002|PKR|Hari Thapa|Maya Thapa|42|PKR'
 }
 
-test_J8_cancel_changes_nothing() {
+test_proposal_cancel_changes_nothing() {
     local before=$(proposals)
     post '/Agent/EditProposalMaster?ProposalNo=5002' 'ProposalNo=5002&BrCode=X&Name=X&SCName=X&GroupID=0&cnBtn=Cancel' &&
     has 'Proposal 5002' && page=$(proposals) && has "$before"
 }
 
-test_J8_empty_brcode_saves_nothing() {
+test_proposal_empty_brcode_saves_nothing() {
     local before=$(proposals)
     post '/Agent/EditProposalMaster?ProposalNo=5002' 'ProposalNo=5002&BrCode=&Name=Hari+T&SCName=X&GroupID=41' &&
     has 'The BrCode field is required.' && has 'value="Hari T"' && has '<option selected="selected" value="41">' &&
