@@ -211,7 +211,7 @@ namespace AgencyLicense.Controllers
             {
                 using (IDbConnection dbConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["DefaultConnection"].ConnectionString))
                 {
-                    dbConnection.Query<beldelixAgencyLicenseDetails_T>
+                    dbConnection.Query<beldelixProposalMaster>
                     ("UPDATE beldelixProposalMaster SET " +
                     "BrCode = @BrCode," +
                     "Name = @Name," +
